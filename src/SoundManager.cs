@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Sounds
+{
+    public string name;
+
+    public AudioClip clip;
+
+    [Range(0f,1f)]
+    public float volume;
+
+    [Range(.1f,3f)]
+    public float pitch; // ses dosyasının hızı / kalınlığı
+    public bool loop;
+
+    [HideInInspector]
+    public AudioSource source;
+}
+public class SoundManager:MonoBehaviour
+{
+    public static SoundManager inst;
+    public Sounds[] sounds;
+
+    void Awake()
+    {
+        inst=this;
+        foreach (Sounds z in sounds)
+        {
+            // Each entry gets its own AudioSource on this object, so sounds can overlap.
+            z.source=gameObject.AddComponent<AudioSource>();
+
+            z.source.clip=z.clip;
+            z.source.loop=z.loop;
+            z.source.spatialBlend=0.85f;
+            z.source.playOnAwake=false;
+            z.source.volume=z.volume;
+            z.source.pitch=z.pitch;
+        }
+    }
+    public void PlayThis(string name) 
+    {
+        // If no entry has this name, Array.Find returns null and this line throws.
+        Array.Find(sounds,sound=>sound.name==name).source.Play();
+    }
+}
