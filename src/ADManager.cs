@@ -61,7 +61,7 @@ public class ADManager : MonoBehaviour
     }
     public void ShowReward()
     {
-        if (UnityEngine.Random.Range(0, 1) == 1)
+        if (UnityEngine.Random.Range(0, 2) == 1)
         {
             if (rewardedAd.IsLoaded())
             {

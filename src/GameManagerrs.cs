@@ -277,6 +277,7 @@ public class GameManagerrs : MonoBehaviour
         {
             Level++;
         }
+        Saved.SaveLevel(Level);
 
         RewardS.Star(CharaterLeft);
         cameramain.SetActive(true);
