@@ -25,7 +25,7 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize Banner = new();
     }
 
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public class AdErrorEventArgs : EventArgs { }
 

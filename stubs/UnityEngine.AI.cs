@@ -2,7 +2,7 @@
 // walk straight lines over flat ground, so there is no mesh to build or update.
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
+    public enum NavMeshPathStatus { PathComplete }
 
     public class NavMeshAgent : Component
     {

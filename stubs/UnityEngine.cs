@@ -15,7 +15,7 @@ namespace UnityEngine
     /// <summary>The frame loop, the host's input and the renderer's lines.</summary>
     public static class Engine
     {
-        public static double time;
+        internal static double time;
         internal static List<GameObject> objects = new();
         internal static List<Object> doomed = new();
         static List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new();
@@ -351,7 +351,7 @@ namespace UnityEngine
     public enum CollisionDetectionMode { Discrete, Continuous }
 
     [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8 }
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionZ = 8 }
 
     /// <summary>Keeps its values; nothing moves it.</summary>
     public class Rigidbody : Component
@@ -413,7 +413,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended }
 
     public record struct Touch(Vector2 position, TouchPhase phase);
 

@@ -50,6 +50,15 @@ public class GameTests
         Engine.Run(1.2f);
     }
 
+    /// <summary>Plays the second and last level, with a bomb in the left group's path only.</summary>
+    void PlayTheLastLevel()
+    {
+        PlayerPrefs.SetInt("Level", 1);
+        Launch();
+        Play();
+        Engine.Tap(290, 1160);
+    }
+
     /// <summary>Plays the first level and taps a bomb into the runners' path: victory 3 s later.</summary>
     void Win()
     {
@@ -176,10 +185,7 @@ public class GameTests
     [Fact]
     public void ARunnerSetsOffABombThatBlastsTheRunnersInItsRadius()
     {
-        PlayerPrefs.SetInt("Level", 1);
-        Launch();
-        Play();
-        Engine.Tap(290, 1160);
+        PlayTheLastLevel();
         Engine.Run(1.5f);
         Assert.Equal(1, Count("SoundManager: sound BombDrop") * Count("Explosion: particles"));
         Assert.Equal(3, Count(@"Runner\d: Die on"));
@@ -211,10 +217,7 @@ public class GameTests
     [Fact]
     public void AfterTheLastLevelTheNextIsOneOfTheLevels()
     {
-        PlayerPrefs.SetInt("Level", 1);
-        Launch();
-        Play();
-        Engine.Tap(290, 1160);
+        PlayTheLastLevel();
         Engine.Tap(790, 1160);
         Engine.Run(7);
         Assert.True(game.rewardscreen.activeSelf);
