@@ -85,7 +85,7 @@ public class BlowThrow : MonoBehaviour
     public bool Active = false;
     public GameObject bomb;
     public SoundManager soundManager;
-    void FixedUpdate()
+    void Update()
     {
         if (Active)
         {

@@ -32,7 +32,7 @@ public class Bomb : MonoBehaviour
                     // below can move it.
                     Destroy(hit.GetComponent<UnityEngine.AI.NavMeshAgent>());
                     Rigidbody r = hit.GetComponent<Rigidbody>();
-                    col.tag = "BackGround";
+                    hit.tag = "BackGround";
 
 
                     r.isKinematic = false;

@@ -166,7 +166,7 @@ public class GameManagerrs : MonoBehaviour
     {
         if (GameActivee)
         {
-            if (CharaterLeft == 0)
+            if (CharaterLeft <= 0)
             {
                 GameActivee = false;
 
@@ -289,7 +289,7 @@ public class GameManagerrs : MonoBehaviour
     IEnumerator allbombUsed()
     {
         yield return new WaitForSeconds(3f);
-        if (GameActivee && RunnerDied > 4)
+        if (GameActivee && bombthrowned == 0 && RunnerDied < Levels[Level].groupSize)
         {
             GameActivee = false;
             playersIn.Lost();

@@ -7,6 +7,7 @@ public class Runners : MonoBehaviour
     public GameObject[] Runner;
     public int numberof;
     bool Complete = false;
+    bool Finding = false;
 
     public Transform Playerpos;
 
@@ -24,11 +25,11 @@ public class Runners : MonoBehaviour
             Runner[i] = transform.GetChild(i).gameObject;
         }
 
-        for (int i = 0; i < Runner.Length; i++)
+        for (int i = 0; i < numberof; i++)
         {
             navmeshes[i] = Runner[i].GetComponent<NavMeshAgent>();
         }
-        for (int i = 0; i < navmeshes.Length; i++)
+        for (int i = 0; i < numberof; i++)
         {
             // Warp snaps the agent to its current position on the navmesh before a new path is
             // set.
@@ -55,9 +56,12 @@ public class Runners : MonoBehaviour
                     if (ThiDisR != Mathf.Infinity && navmeshes[i].pathStatus == NavMeshPathStatus.PathComplete && ThiDisR < 0.2f)
                     {
                         Runner[i].GetComponent<Animator>().SetBool("Punch" , true);
-                        // This starts again every frame while the agents stay within range, until
-                        // the coroutine clears Complete.
-                        StartCoroutine(coroutinfind());
+                        // Finding keeps one search running while the agents stay within range.
+                        if (!Finding)
+                        {
+                            Finding = true;
+                            StartCoroutine(coroutinfind());
+                        }
                     }
 
                 }
@@ -80,6 +84,7 @@ public class Runners : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
         Complete = false;
+        Finding = false;
         for (int i = 0; i < navmeshes.Length; i++)
         {
             if (navmeshes[i] != null)

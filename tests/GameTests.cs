@@ -16,6 +16,8 @@ using Xunit;
 public class GameTests
 {
     const int HeadsSeed = 2; // the first coin toss after Random.InitState(2) comes up 1
+    const int OneStandsSeed = 1; // on level 0 the runners' first run knocks down two of the characters
+    const int LastHitTwiceSeed = 0; // on level 0 two hands knock down the last character in one frame
     readonly StringWriter screen = new();
     GameManagerrs game;
     Shop shop => Shop.inst;
@@ -132,14 +134,15 @@ public class GameTests
         Assert.Equal((30, 0, "40", 0), (shop.Money, shop.Charaterint, shop.requiredDollarTexts[1].text, PlayerPrefs.GetInt("Skin1")));
     }
 
-    [Fact]
-    public void PlayRunsTheRunnersAtTheSpotsAndOpensTapsAfterASecond()
+    [Theory, InlineData(3), InlineData(4)] // the Inspector may size the arrays past numberof
+    public void PlayRunsTheRunnersAtTheSpotsAndOpensTapsAfterASecond(int slots)
     {
+        (game.runners[0].Runner, game.runners[0].navmeshes) = (new GameObject[slots], new UnityEngine.AI.NavMeshAgent[slots]);
         game.ActiveGame();
         Engine.Tap(540, 800);
         Engine.Run(0.9f);
         Assert.Empty(Bombs);
-        foreach (var agent in game.runners[0].navmeshes)
+        foreach (var agent in game.runners[0].navmeshes.Take(3))
             Assert.Contains(game.playersIn.places, spot => Math.Abs((spot.position - agent.transform.position).magnitude - agent.remainingDistance) < 1e-3);
         Assert.True(game.runners[0].transform.GetChild(0).position.z < 7);
         Assert.True(Field<InterstitialAd>(game.aDManager, "interstitial").IsLoaded());
@@ -162,13 +165,19 @@ public class GameTests
     }
 
     [Fact]
-    public void EachTouchDropsOneBombUntilTheMinesAreUsed()
+    public void EachTouchDropsOneBombUntilTheMinesAreUsedThenTheRoundIsLost()
     {
+        UnityEngine.Random.InitState(OneStandsSeed);
         Play();
-        for (int i = 0; i < 3; i++) Engine.Tap(340 + 200 * i, 300);
+        foreach (var (x, y) in new[] { (140, 960), (940, 960), (540, 1400) }) Engine.Tap(x, y); // both mines off the runners' path
         Engine.Run(0.2f);
         Assert.Equal(2, Bombs.Count);
         Assert.Equal((0, 0), (blow.NumberOfbombs, game.bombthrowned));
+        Engine.Run(3);
+        Assert.Equal((true, false, 1), (game.RetyScreen.activeSelf, blow.Active, game.CharaterLeft));
+        game.ActiveGameByTry();
+        Engine.Run(1.2f);
+        Assert.Equal((false, true), (game.RetyScreen.activeSelf, blow.Active));
     }
 
     [Theory, InlineData(1), InlineData(2), InlineData(3), InlineData(4)]
@@ -201,6 +210,8 @@ public class GameTests
         Engine.Run(3.5f);
         // Two hands that reach one character in the same frame both count, as in Unity.
         Assert.InRange(Count(@"Character0\(Clone\): Die on"), 1, 3 - game.CharaterLeft);
+        Engine.Run(2.5f); // two seconds after they arrive, they run at a spot once more and stand there
+        Assert.All(game.runners[0].navmeshes, agent => Assert.Equal(0, agent.remainingDistance));
     }
 
     [Fact]
@@ -224,9 +235,10 @@ public class GameTests
         Assert.InRange(PlayerPrefs.GetInt("Level"), 0, game.TotalLevelsCreated - 1);
     }
 
-    [Fact]
-    public void LosingAllThreeOffersARetryThatPlaysTheLevelAfresh()
+    [Theory, InlineData(7), InlineData(LastHitTwiceSeed)]
+    public void LosingAllThreeOffersARetryThatPlaysTheLevelAfresh(int seed)
     {
+        UnityEngine.Random.InitState(seed);
         Play();
         Engine.Run(15);
         Assert.Equal((true, false), (game.RetyScreen.activeSelf, blow.Active));
