@@ -41,7 +41,6 @@ namespace UnityEngine
                 for (List<MonoBehaviour> fresh; (fresh = Live<MonoBehaviour>().FindAll(b => !b.awoken)).Count > 0;)
                     fresh.ForEach(b => { b.awoken = true; b.Call("Awake"); });
                 Live<MonoBehaviour>().FindAll(b => !b.started).ForEach(b => { b.started = true; b.Call("Start"); });
-                Each("FixedUpdate");
                 Physics.Triggers();
                 Each("Update");
                 Live<AI.NavMeshAgent>().ForEach(a => a.Move(frame));
