@@ -44,10 +44,10 @@ public class GameManagerrs : MonoBehaviour
     public NavMeshData navMeshData = null;
 
     public GameObject rewardscreen;
-    GameObject LevelStructuree;
+    GameObject LevelStructure;
 
     public GameObject camera2;
-    bool GameActivee = false;
+    bool GameActive = false;
 
     [HideInInspector]
     public int CharaterLeft = 3;
@@ -103,7 +103,7 @@ public class GameManagerrs : MonoBehaviour
     public void ActiveGameByRward()
     {
         // Once keeps a second press from reloading again or showing a second interstitial.
-        // WaitForTo sets it back.
+        // WaitToStart sets it back.
         if (Once)
         {
             DestroyEverything();
@@ -126,7 +126,7 @@ public class GameManagerrs : MonoBehaviour
     /// </summary>
     public void LoadNewLevel(int i)
     {
-        LevelStructuree = Instantiate(Levels[i].LevelStructure, Levels[i].LevelPositionStructure.position, Quaternion.identity);
+        LevelStructure = Instantiate(Levels[i].LevelStructure, Levels[i].LevelPositionStructure.position, Quaternion.identity);
         blowThrow.NumberOfbombs = Levels[i].NumberOfMines;
         bombthrowned = Levels[i].NumberOfMines;
         blowThrow.BombReUse();
@@ -151,7 +151,7 @@ public class GameManagerrs : MonoBehaviour
         runners.Clear();
         OnceReward = true;
         runners.TrimExcess();
-        Destroy(LevelStructuree);
+        Destroy(LevelStructure);
         playersIn.LoadCharater();
         
         // Reloads whatever Level holds now. After a win, RewardWait has already advanced it.
@@ -164,11 +164,11 @@ public class GameManagerrs : MonoBehaviour
     bool OnceReward = true;
     void Update()
     {
-        if (GameActivee)
+        if (GameActive)
         {
             if (CharaterLeft <= 0)
             {
-                GameActivee = false;
+                GameActive = false;
 
                 RetyScreen.SetActive(true);
                 blowThrow.Active = false;
@@ -178,7 +178,7 @@ public class GameManagerrs : MonoBehaviour
             if (RunnerDied == Levels[Level].groupSize || RunnerDied > Levels[Level].groupSize)
             {
 
-                GameActivee = false;
+                GameActive = false;
                 blowThrow.Active = false;
                 cameramain.SetActive(false);
                 camera2.SetActive(true);
@@ -217,8 +217,8 @@ public class GameManagerrs : MonoBehaviour
             runners[i].StartGame();
 
         }
-        StartCoroutine(WaitForTo());
-        GameActivee = true;
+        StartCoroutine(WaitToStart());
+        GameActive = true;
         aDManager.RequestReward();
         aDManager.RequestInterstitial();
 
@@ -253,7 +253,7 @@ public class GameManagerrs : MonoBehaviour
     {
         RewardS.OffButton();
     }
-    IEnumerator WaitForTo()
+    IEnumerator WaitToStart()
     {
 
         // A one-second wait before the navmesh update and before taps are allowed.
@@ -289,9 +289,9 @@ public class GameManagerrs : MonoBehaviour
     IEnumerator allbombUsed()
     {
         yield return new WaitForSeconds(3f);
-        if (GameActivee && bombthrowned == 0 && RunnerDied < Levels[Level].groupSize)
+        if (GameActive && bombthrowned == 0 && RunnerDied < Levels[Level].groupSize)
         {
-            GameActivee = false;
+            GameActive = false;
             playersIn.Lost();
             RetyScreen.SetActive(true);
             blowThrow.Active = false;

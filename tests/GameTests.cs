@@ -259,7 +259,7 @@ public class GameTests
         game.ActiveGameByRward();
         Assert.Equal((!noFill, true, false), (screen.ToString().Contains("InterstitialAd: shown"), game.MainGame.activeSelf, game.rewardscreen.activeSelf));
         Assert.Equal((game.Levels[1].BackGround, 2), (game.Background.color, game.runners.Count));
-        Assert.True(Field<bool>(game, "GameActivee"));
+        Assert.True(Field<bool>(game, "GameActive"));
     }
 
     [Fact]
