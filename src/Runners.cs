@@ -38,7 +38,7 @@ public class Runners : MonoBehaviour
             // Range(0, 3) picks child 0, 1 or 2, so Playerpos needs at least three children.
             navmeshes[i].SetDestination(Playerpos.transform.GetChild(Random.Range(0, 3)).position);
         }    
-        StartCoroutine(coroutinC());
+        StartCoroutine(WaitToCheckArrival());
     }
 
 
@@ -50,17 +50,17 @@ public class Runners : MonoBehaviour
             {
                 if (navmeshes[i] != null)
                 {
-                    float ThiDisR = navmeshes[i].remainingDistance;
+                    float remaining = navmeshes[i].remainingDistance;
                     // remainingDistance is Infinity while the path is unknown. Arrival counts only
                     // on a complete path within 0.2 units.
-                    if (ThiDisR != Mathf.Infinity && navmeshes[i].pathStatus == NavMeshPathStatus.PathComplete && ThiDisR < 0.2f)
+                    if (remaining != Mathf.Infinity && navmeshes[i].pathStatus == NavMeshPathStatus.PathComplete && remaining < 0.2f)
                     {
                         Runner[i].GetComponent<Animator>().SetBool("Punch" , true);
                         // Finding keeps one search running while the agents stay within range.
                         if (!Finding)
                         {
                             Finding = true;
-                            StartCoroutine(coroutinfind());
+                            StartCoroutine(FindNewTargets());
                         }
                     }
 
@@ -74,13 +74,13 @@ public class Runners : MonoBehaviour
     /// <summary>
     /// The two-second wait keeps arrival checks off until new paths have started.
     /// </summary>
-    IEnumerator coroutinC()
+    IEnumerator WaitToCheckArrival()
     {
         yield return new WaitForSeconds(2f);
         Complete = true;
     }
 
-    IEnumerator coroutinfind()
+    IEnumerator FindNewTargets()
     {
         yield return new WaitForSeconds(2f);
         Complete = false;
@@ -100,6 +100,6 @@ public class Runners : MonoBehaviour
             }
 
         }
-        StartCoroutine(coroutinC());
+        StartCoroutine(WaitToCheckArrival());
     }
 }
