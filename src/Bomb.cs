@@ -38,7 +38,7 @@ public class Bomb : MonoBehaviour
                     r.isKinematic = false;
                     r.velocity = RandomVector(14, 16);
                     r.collisionDetectionMode = CollisionDetectionMode.Continuous;
-                    StartCoroutine(coroutinRb(r));
+                    StartCoroutine(CountDeath(r));
                     hit.GetComponent<Animator>().SetBool("Die",true);
                 }
             }
@@ -64,7 +64,7 @@ public class Bomb : MonoBehaviour
         yield return new WaitForSeconds(0.4f);
         Destroy(bombshell);
     }
-    private IEnumerator coroutinRb(Rigidbody rb)
+    private IEnumerator CountDeath(Rigidbody rb)
     {
         // After two seconds the body may only move vertically, and the death is counted.
         yield return new WaitForSeconds(2);
