@@ -111,9 +111,9 @@ public class BlowThrow : MonoBehaviour
 
                                 // X and Z come from the ray hit. Height is fixed at 0.26 whatever
                                 // surface was hit.
-                                GameObject bomby = Instantiate(bomb, new Vector3(hit.point.x, 0.26f, hit.point.z), Quaternion.Euler(-90, 0, 0));
-                                bombsplaced.Add(bomby);
-                                bomby.GetComponent<Bomb>().soundManager = soundManager;
+                                GameObject placedBomb = Instantiate(bomb, new Vector3(hit.point.x, 0.26f, hit.point.z), Quaternion.Euler(-90, 0, 0));
+                                bombsplaced.Add(placedBomb);
+                                placedBomb.GetComponent<Bomb>().soundManager = soundManager;
                                 Once = false;
 
                                 // Both counters go down together. The game manager watches its own
@@ -154,9 +154,9 @@ public class BlowThrow : MonoBehaviour
             bombUI[i].color = WhilteColor;
         }
     }
-    private void ActiveAll(int jj)
+    private void ActiveAll(int count)
     {
-        for (int i = 0; i < jj; i++)
+        for (int i = 0; i < count; i++)
         {
             bombrect[i].gameObject.SetActive(true);
         }
