@@ -8,7 +8,7 @@ public class PlayersIn : MonoBehaviour
     /// <summary>
     /// There are always three slots, so places must hold no more than three entries.
     /// </summary>
-    GameObject[] charaterrrs = new GameObject[3];
+    GameObject[] characters = new GameObject[3];
     public Transform[] places;
 
     public void LoadCharater()
@@ -17,33 +17,33 @@ public class PlayersIn : MonoBehaviour
         // done skips destroying on the first load, when no characters exist yet.
         if (done)
         {
-            for (int i = 0; i  < charaterrrs.Length; i++)
+            for (int i = 0; i  < characters.Length; i++)
             {
-                Destroy(charaterrrs[i]);
+                Destroy(characters[i]);
             }
 
         }
         for (int x = 0; x  < places.Length; x++)
         {
             // Every character is turned -180 degrees on Y.
-            charaterrrs[x] = Instantiate(Charater, places[x].position, Quaternion.Euler(0, -180, 0));
+            characters[x] = Instantiate(Charater, places[x].position, Quaternion.Euler(0, -180, 0));
 
         }
         done = true;
     }
     public void Victory()
     {
-        for (int i = 0; i  < charaterrrs.Length; i++)
+        for (int i = 0; i  < characters.Length; i++)
         {
-            charaterrrs[i].GetComponent<Animator>().SetBool("Victory",true);
+            characters[i].GetComponent<Animator>().SetBool("Victory",true);
 
         }
     }
     public void Lost()
     {
-        for (int i = 0; i  < charaterrrs.Length; i++)
+        for (int i = 0; i  < characters.Length; i++)
         {
-            charaterrrs[i].GetComponent<Animator>().SetBool("Die",true);
+            characters[i].GetComponent<Animator>().SetBool("Die",true);
         }
     }
 }

@@ -71,7 +71,7 @@ public class GameTests
 
     void AssertStanding(string character)
     {
-        var standing = Field<GameObject[]>(game.playersIn, "charaterrrs");
+        var standing = Field<GameObject[]>(game.playersIn, "characters");
         Assert.All(standing, c => Assert.Equal(character + "(Clone)", c.name));
         Assert.Equal(game.playersIn.places.Select(p => p.position), standing.Select(c => c.transform.position));
     }
