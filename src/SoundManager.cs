@@ -26,17 +26,17 @@ public class SoundManager:MonoBehaviour
     void Awake()
     {
         inst=this;
-        foreach (Sounds z in sounds)
+        foreach (Sounds sound in sounds)
         {
             // Each entry gets its own AudioSource on this object, so sounds can overlap.
-            z.source=gameObject.AddComponent<AudioSource>();
+            sound.source=gameObject.AddComponent<AudioSource>();
 
-            z.source.clip=z.clip;
-            z.source.loop=z.loop;
-            z.source.spatialBlend=0.85f;
-            z.source.playOnAwake=false;
-            z.source.volume=z.volume;
-            z.source.pitch=z.pitch;
+            sound.source.clip=sound.clip;
+            sound.source.loop=sound.loop;
+            sound.source.spatialBlend=0.85f;
+            sound.source.playOnAwake=false;
+            sound.source.volume=sound.volume;
+            sound.source.pitch=sound.pitch;
         }
     }
     public void PlayThis(string name) 
